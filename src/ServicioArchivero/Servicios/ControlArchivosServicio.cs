@@ -39,8 +39,11 @@ namespace ServicioArchivero.Servicios
 
         public Resultado ObtenerFTP(long p_Identificador)
         {
-            _clienteFTP.Connect();
-            return Leer(p_Identificador, () => _clienteFTP.DownloadBytes(out byte[] secuencia, p_Identificador.ToString()) ? secuencia : null);
+            return Leer(p_Identificador, () =>
+            {
+                _clienteFTP.Connect();
+                return _clienteFTP.DownloadBytes(out byte[] secuencia, p_Identificador.ToString()) ? secuencia : null;
+            });
         }
 
         public void Dispose()
